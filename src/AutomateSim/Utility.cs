@@ -153,21 +153,21 @@ namespace BrilaTo
                 languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 
                 CultureInfo info = CultureInfo.CurrentCulture;
-                languageFile += "\\" + info.TwoLetterISOLanguageName + ".ini";
+                languageFile += Path.DirectorySeparatorChar + info.TwoLetterISOLanguageName + ".ini";
                 if (info.TwoLetterISOLanguageName == "zh")
                 {
                     if (info.Name == "zh-TW" || info.Name == "zh-CHT")
-                        languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\cht.ini";
+                        languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + Path.DirectorySeparatorChar + "cht.ini";
                     else if (info.Name == "zh-HK")
-                        languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\chk.ini";
+                        languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + Path.DirectorySeparatorChar + "chk.ini";
                     else
-                        languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\chs.ini";
+                        languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + Path.DirectorySeparatorChar + "chs.ini";
                 }
                 if (info.TwoLetterISOLanguageName == "nb" || info.TwoLetterISOLanguageName == "nn")
-                    languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\no.ini";
+                    languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + Path.DirectorySeparatorChar + "no.ini";
 
                 if (info.Name == "pt-BR")
-                    languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\brz.ini";
+                    languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + Path.DirectorySeparatorChar + "brz.ini";
 
 
                 //Copy the language file from the exe's resources into the AppData\Local folder, falling back to en.ini
@@ -184,12 +184,12 @@ namespace BrilaTo
 	            }
 	            catch{
                     languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                    languageFile += "\\en.ini";
+                    languageFile += Path.DirectorySeparatorChar + "en.ini";
                     langFile = Path.GetFileName(languageFile);
                     file = new System.IO.BinaryReader(thisExe.GetManifestResourceStream("BrilaTo." + langFile));
 	            }
                 
-                FileStream resfile = new FileStream(locappdata + @"\" + langFile, FileMode.Create);
+                FileStream resfile = new FileStream(locappdata + Path.DirectorySeparatorChar + langFile, FileMode.Create);
                 BinaryWriter writer = new BinaryWriter(resfile);
     
                 file.BaseStream.Position = 0;
