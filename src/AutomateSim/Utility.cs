@@ -89,9 +89,11 @@ namespace BrilaTo
                     {
                         if ((line != "")  && (line[0] != '#'))
                         {
-                            if (line[0] == '[')
+                            if (line[0] == '[' && line.Length > 1)
                             {
                                 // Found a header, add it to our list
+                                if (ind == headers.Length)
+                                    Array.Resize(ref headers, ind * 2);
                                 headers[ind++] = line.Substring(1, line.Length-2); // Skip start & end brackets
                             }
                         }
@@ -107,6 +109,7 @@ namespace BrilaTo
             }
             catch
             {
+                Array.Resize(ref headers, ind);
                 return headers;
             }
         }

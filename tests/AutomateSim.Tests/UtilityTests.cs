@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace BrilaTo
@@ -48,6 +49,15 @@ namespace BrilaTo
             File.WriteAllText(file, "# comment\n\n[First]\ntitle=One\n[Second]\n");
 
             Assert.Equal(new[] { "First", "Second" }, Utility.parseIniFileForHeaders(file));
+
+            File.WriteAllText(file, "[First]\n[\n[Second]\n");
+            Assert.Equal(new[] { "First", "Second" }, Utility.parseIniFileForHeaders(file));
+
+            File.WriteAllText(file, string.Concat(Enumerable.Range(0, 101).Select(i => "[S" + i + "]\n")));
+            Assert.Equal("S100", Utility.parseIniFileForHeaders(file)[100]);
+
+            File.Delete(file);
+            Assert.Empty(Utility.parseIniFileForHeaders(file));
         }
     }
 }
