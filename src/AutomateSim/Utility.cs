@@ -176,20 +176,20 @@ namespace BrilaTo
                 //Copy the language file from the exe's resources into the AppData\Local folder, falling back to en.ini
                 //when no resource exists for the language.
 	            Assembly thisExe;
-	            thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+	            thisExe = Assembly.GetExecutingAssembly();
 
                 string locappdata = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 string langFile = Path.GetFileName(languageFile);
 
- 	            System.IO.BinaryReader file;
+ 	            BinaryReader file;
 	            try{
-	                file = new System.IO.BinaryReader(thisExe.GetManifestResourceStream("BrilaTo." + langFile));
+	                file = new BinaryReader(thisExe.GetManifestResourceStream("BrilaTo." + langFile));
 	            }
 	            catch{
                     languageFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                     languageFile += Path.DirectorySeparatorChar + "en.ini";
                     langFile = Path.GetFileName(languageFile);
-                    file = new System.IO.BinaryReader(thisExe.GetManifestResourceStream("BrilaTo." + langFile));
+                    file = new BinaryReader(thisExe.GetManifestResourceStream("BrilaTo." + langFile));
 	            }
                 
                 FileStream resfile = new FileStream(locappdata + Path.DirectorySeparatorChar + langFile, FileMode.Create);
